@@ -70,8 +70,10 @@ public class Gameplay : MonoBehaviour {
 
     public void DisplayMessage( string message, int expression )
     {
-        // Opening a message freezes the game. MessageDisplay resumes it through togglePause.
+        // Opening a message freezes the game and ends any ramp, so that MessageDisplay can resume it
+        // through togglePause.
         timeMultipler = 0;
+        pausing = false;
         messageDisplay.ShowMessage( message, expression );
     }
 
