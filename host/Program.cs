@@ -1,6 +1,7 @@
 // The console start. It does the Unity engine's part for the scripts in src/: it builds the scene in
 // code, runs frames from typed commands and prints a line of what the screen would show.
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,6 +10,7 @@ public static class Program
 {
     public static void Main()
     {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Host host = new Host();
         Console.WriteLine(host.Screen());
         string line;
@@ -93,14 +95,14 @@ public static class Scene
 /// <summary>Runs the scene's frames from typed commands and tells what the screen shows.</summary>
 public class Host
 {
-    public const float FrameTime = 1f / 60f;
+    static readonly KeyCode[] noKeys = new KeyCode[0];
     public readonly Gameplay gameplay;
 
     public Host()
     {
         gameplay = Scene.Build();
         // The engine runs the first frame as the scene loads, before anything can be clicked.
-        Frames(1, new KeyCode[0]);
+        Frames(1, noKeys);
     }
 
     public string Run(string command)
@@ -119,7 +121,7 @@ public class Host
             {
                 // A click lands within a frame, and what it destroys goes at that frame's end.
                 (words[0] == "scientist" ? gameplay.playerSelect.scientistButton : gameplay.playerSelect.pirateButton).onClick.Invoke();
-                Frames(1, new KeyCode[0]);
+                Frames(1, noKeys);
             }
         }
         else if (words.Length > 0 && int.TryParse(words[0], out int frames) && frames > 0
@@ -141,7 +143,7 @@ public class Host
     void Frames(int count, KeyCode[] keys)
     {
         for (int i = 0; i < count; i++)
-            Engine.Step(gameplay.gameObject, FrameTime, keys, i == 0 ? keys : new KeyCode[0]);
+            Engine.Step(gameplay.gameObject, 1f / 60f, keys, i == 0 ? keys : noKeys);
     }
 
     public string Screen()
@@ -150,21 +152,17 @@ public class Host
         Vector3 position = ship.transform.position;
         StoryItem[] log = gameplay.GetComponentsInChildren<StoryItem>();
         StoryItem current = log.FirstOrDefault(item => item.isCurrent);
-        string playing = string.Join(" ", gameplay.GetComponentsInChildren<AudioSource>()
-            .Where(sound => sound.isPlaying)
-            .Select(sound => sound.gameObject.name + (sound.volume < 1 ? FormattableString.Invariant($" (volume {sound.volume:0.00})") : "")));
+        Vector3 entry = current == null ? new Vector3() : current.transform.position;
+        string playing = string.Join(" ", gameplay.GetComponentsInChildren<AudioSource>().Where(sound => sound.isPlaying)
+            .Select(sound => sound.gameObject.name + (sound.volume < 1 ? $" (volume {sound.volume:0.00})" : "")));
         string effects = string.Join(" ", gameplay.GetComponentsInChildren<ParticleSystem>()
             .Where(effect => effect.isPlaying && effect.GetComponent<StoryItem>() == null).Select(effect => effect.gameObject.name));
         MessageDisplay panel = gameplay.messageDisplay;
-        return FormattableString.Invariant(
-            $"select {Shown(gameplay.playerSelect.gameObject)} | ship {Shown(ship.gameObject)} at ({position.x:0.00}, {position.y:0.00})")
-            + FormattableString.Invariant(
-            $" velocity ({ship.velocity.x:0.000}, {ship.velocity.y:0.000}) angle {ship.orientation:0.0} scale {ship.transform.localScale.x:0.00}")
-            + FormattableString.Invariant(
-            $" | time x{gameplay.timeMultipler:0.00} | camera {gameplay.GetComponentInChildren<Camera>().orthographicSize:0.00}")
+        return $"select {Shown(gameplay.playerSelect.gameObject)} | ship {Shown(ship.gameObject)} at ({position.x:0.00}, {position.y:0.00})"
+            + $" velocity ({ship.velocity.x:0.000}, {ship.velocity.y:0.000}) angle {ship.orientation:0.0} scale {ship.transform.localScale.x:0.00}"
+            + $" | time x{gameplay.timeMultipler:0.00} | camera {gameplay.GetComponentInChildren<Camera>().orthographicSize:0.00}"
             + $" | debris {gameplay.GetComponentsInChildren<DangerItem>().Length}"
-            + $" | log {(current == null ? log.Length : Array.IndexOf(log, current))}/{log.Length}"
-            + (current == null ? "" : FormattableString.Invariant($", current at ({current.transform.position.x:0.0}, {current.transform.position.y:0.0})"))
+            + (current == null ? $" | log {log.Length}/{log.Length}" : $" | log {Array.IndexOf(log, current)}/{log.Length}, current at ({entry.x:0.0}, {entry.y:0.0})")
             + $" | message {Shown(panel.gameObject)}" + (panel.gameObject.activeSelf && panel.pressSpace.enabled ? ", press space" : "")
             + $" | sounds: {(playing == "" ? "none" : playing)} | effects: {(effects == "" ? "none" : effects)}";
     }
