@@ -22,6 +22,7 @@ public class AutoCam : MonoBehaviour {
 
         // Below 0.8 of the current size the target shrinks to the offset; above 1.0 it grows to
         // 1.2 times it; in between the target stays put.
+        currentSize = GetComponent<Camera>().orthographicSize;
         if( maxVec / currentSize < minTriggerFactor ) {
             sizeTarget = maxVec;
         }

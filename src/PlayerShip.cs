@@ -99,10 +99,10 @@ public class PlayerShip : MonoBehaviour {
                 if (rocketIdle.isPlaying)
                 {
                     // When thrust stops, the idle sound fades by 1 per second and stops once its
-                    // volume goes below zero.
+                    // volume reaches zero.
                     if ( rocketIdle.volume > 0)
                         rocketIdle.volume -= 1f * Time.deltaTime;
-                    if ( rocketIdle.volume < 0)
+                    if ( rocketIdle.volume <= 0)
                     {
                         rocketIdle.Stop();
                     }
