@@ -75,10 +75,8 @@ public class PlayerShip : MonoBehaviour {
             if (thrusting)
             {
                 float impulse = power * gameplay.timeMultipler * Time.deltaTime;
-                // This converts degrees to radians. Orientation 0 thrusts along +y, and positive
-                // angles turn counter-clockwise.
-                float angle = 0.017453292f;
-                Vector2 thrust = new Vector2(-Mathf.Sin(orientation * angle) * impulse, Mathf.Cos(orientation * angle) * impulse);
+                // Orientation 0 thrusts along +y, and positive angles turn counter-clockwise.
+                Vector2 thrust = new Vector2(-Mathf.Sin(orientation * Mathf.Deg2Rad) * impulse, Mathf.Cos(orientation * Mathf.Deg2Rad) * impulse);
                 velocity += thrust;
             }
 
@@ -127,7 +125,7 @@ public class PlayerShip : MonoBehaviour {
             Vector3 vect = (blackHolePull.transform.position - this.GetComponentInChildren<PlayerShip>().transform.position).normalized;
             // Rotates the warp effect to point at the black hole, using the same angle convention
             // as orientation.
-            warpEffect.transform.rotation = Quaternion.Euler(0, 0, ( Mathf.Atan2(-vect.x, vect.y) / 3.1415927f ) * 180 ) ;
+            warpEffect.transform.rotation = Quaternion.Euler(0, 0, ( Mathf.Atan2(-vect.x, vect.y) / Mathf.PI ) * 180 ) ;
             // Reaching the inner radius kills the ship unless it is on the last log entry. In that
             // case CheckLastMessage shows the final entry and death is skipped.
             if (warp <= 0)

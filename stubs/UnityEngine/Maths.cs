@@ -72,6 +72,9 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float PI = MathF.PI;
+        public const float Deg2Rad = PI / 180f;
+
         public static float Max(float a, float b) => MathF.Max(a, b);
         public static float Abs(float f) => MathF.Abs(f);
         public static float Sin(float f) => MathF.Sin(f);
