@@ -14,7 +14,7 @@ public class BlackHoleGravity : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
-        this.GetComponentInChildren<Transform>().rotation = Quaternion.Euler(0, 0, this.GetComponentInChildren<Transform>().rotation.eulerAngles.z + rotationSpeed * Time.deltaTime);
+        this.transform.rotation = Quaternion.Euler(0, 0, this.transform.rotation.eulerAngles.z + rotationSpeed * Time.deltaTime);
     }
 
     /// <summary>
@@ -23,7 +23,7 @@ public class BlackHoleGravity : MonoBehaviour {
     /// </summary>
     public Vector2 doGravity( Vector3 position, float objectMass)
     {
-        Vector3 relPos = this.GetComponent<BlackHoleGravity>().transform.position - position;
+        Vector3 relPos = this.transform.position - position;
 
         // The squared distance is floored at 1000, so the pull is capped inside about 31.6 units.
         // With mass 1000 and objectMass 10 the cap is 10.

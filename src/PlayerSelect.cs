@@ -9,8 +9,8 @@ public class PlayerSelect : MonoBehaviour {
     // Use this for initialization
     void Start () {
         // Each button starts the game with its character and then hides the select panel.
-        scientistButton.GetComponent<Button>().onClick.AddListener(StartScientist);
-        pirateButton.GetComponent<Button>().onClick.AddListener(StartPirate);
+        scientistButton.onClick.AddListener(StartScientist);
+        pirateButton.onClick.AddListener(StartPirate);
 	}
 	
 	// Update is called once per frame

@@ -121,8 +121,8 @@ public class PlayerShip : MonoBehaviour {
                 velocity = new Vector2(0, 0);
             }
 
-            float warp = blackHolePull.calcWarp(this.GetComponentInChildren<PlayerShip>().transform.position);
-            Vector3 vect = (blackHolePull.transform.position - this.GetComponentInChildren<PlayerShip>().transform.position).normalized;
+            float warp = blackHolePull.calcWarp(this.transform.position);
+            Vector3 vect = (blackHolePull.transform.position - this.transform.position).normalized;
             // Rotates the warp effect to point at the black hole, using the same angle convention
             // as orientation.
             warpEffect.transform.rotation = Quaternion.Euler(0, 0, ( Mathf.Atan2(-vect.x, vect.y) / Mathf.PI ) * 180 ) ;
