@@ -33,10 +33,9 @@ public class DangerItem : MonoBehaviour {
         {
             Vector2 relvel = velocity - gameplay.playerShip.velocity;
             relPos.Normalize();
-            Vector3 vect1 = relPos; Vector3 vect2 = new Vector3(relvel.x, relvel.y, 0);
-            // If the relative velocity is zero, vect2.normalized is zero, so dot is 0 and no push
-            // is applied.
-            float dot = Vector3.Dot(vect1, vect2.normalized);
+            // If the relative velocity is zero, its normalized vector is zero, so dot is 0 and no
+            // push is applied.
+            float dot = Vector3.Dot(relPos, new Vector3(relvel.x, relvel.y, 0).normalized);
             gameplay.playerShip.velocity += new Vector2(relPos.x, relPos.y) * dot * 0.3f;
 
             gameplay.playerShip.dangerHit.Play();

@@ -76,7 +76,7 @@ public class StoryManager : MonoBehaviour {
                 // Distances run from half of maxDistance down to 0, so the last entry orbits at 0.
                 // With 8 entries and maxDistance 200 they are 100, about 85.7, down to 0.
                 newStoryItem.orbitDistance = CreateStartDistance(i);
-                newStoryItem.SetOrbitColor(((float)i) / ((float)( numSegments - 1)));
+                newStoryItem.SetOrbitColor((float)i / (numSegments - 1));
                 newStoryItem.SetCurrentSegment(i == 0);
                 // orbitPos is in radians, so a random value up to 360 just gives a random phase.
                 newStoryItem.orbitPos = Random.value * 360f;
@@ -90,7 +90,7 @@ public class StoryManager : MonoBehaviour {
                 StoryItem newStoryItem = Object.Instantiate(storyItem, new Vector3(0, 0, 0), new Quaternion(), gameplay.transform);
                 newStoryItem.message = scientistStory[i];
                 newStoryItem.orbitDistance = CreateStartDistance(i);
-                newStoryItem.SetOrbitColor(((float)i) / ((float)(numSegments - 1)));
+                newStoryItem.SetOrbitColor((float)i / (numSegments - 1));
                 newStoryItem.SetCurrentSegment(i == 0);
                 newStoryItem.orbitPos = Random.value * 360f;
             }
@@ -102,7 +102,7 @@ public class StoryManager : MonoBehaviour {
     {
         // Progress runs from 0 to 1 across the entries. With 8 entries, indices 0 to 2 give
         // expression 0, 3 to 4 give 1, and 5 to 7 give 2. A single entry divides by zero.
-        float x = (float)currentSegment / ((float)numSegments - 1);
+        float x = (float)currentSegment / (numSegments - 1);
 
         //proceeding into state of danger
         if (x < 0.3f)
@@ -155,7 +155,7 @@ public class StoryManager : MonoBehaviour {
     {
         float scale = this.GetComponentInParent<Gameplay>().playerShip.maxDistance * 0.5f;
         // Index 0 gives the full scale and the last index gives 0. It needs at least two entries.
-        return scale * (1f - ((float)i / ((float)numSegments - 1)));
+        return scale * (1f - (float)i / (numSegments - 1));
     }
 
 	// Update is called once per frame
