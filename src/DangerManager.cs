@@ -18,8 +18,8 @@ public class DangerManager : MonoBehaviour {
     {
         Gameplay gameplay = this.gameObject.GetComponentInParent<Gameplay>();
         DangerItem[] dangerItems = gameplay.GetComponentsInChildren<DangerItem>();
-        foreach (DangerItem foo in dangerItems)
-            Object.Destroy(foo.gameObject);
+        foreach (DangerItem oldItem in dangerItems)
+            Object.Destroy(oldItem.gameObject);
     }
 
     public Vector3 CreateStartPos()

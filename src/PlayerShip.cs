@@ -122,10 +122,10 @@ public class PlayerShip : MonoBehaviour {
             }
 
             float warp = blackHolePull.calcWarp(this.transform.position);
-            Vector3 vect = (blackHolePull.transform.position - this.transform.position).normalized;
+            Vector3 toBlackHole = (blackHolePull.transform.position - this.transform.position).normalized;
             // Rotates the warp effect to point at the black hole, using the same angle convention
             // as orientation.
-            warpEffect.transform.rotation = Quaternion.Euler(0, 0, ( Mathf.Atan2(-vect.x, vect.y) / Mathf.PI ) * 180 ) ;
+            warpEffect.transform.rotation = Quaternion.Euler(0, 0, ( Mathf.Atan2(-toBlackHole.x, toBlackHole.y) / Mathf.PI ) * 180 ) ;
             // Reaching the inner radius kills the ship unless it is on the last log entry. In that
             // case CheckLastMessage shows the final entry and death is skipped.
             if (warp <= 0)

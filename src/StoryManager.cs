@@ -59,8 +59,8 @@ public class StoryManager : MonoBehaviour {
     {
         Gameplay gameplay = this.gameObject.GetComponentInParent<Gameplay>();
         StoryItem[] storyItems = gameplay.GetComponentsInChildren<StoryItem>();
-        foreach (StoryItem foo in storyItems)
-            Object.Destroy(foo.gameObject);
+        foreach (StoryItem oldItem in storyItems)
+            Object.Destroy(oldItem.gameObject);
 
         currentSegment = 0;
 
@@ -102,13 +102,13 @@ public class StoryManager : MonoBehaviour {
     {
         // Progress runs from 0 to 1 across the entries. With 8 entries, indices 0 to 2 give
         // expression 0, 3 to 4 give 1, and 5 to 7 give 2. A single entry divides by zero.
-        float x = (float)currentSegment / (numSegments - 1);
+        float progress = (float)currentSegment / (numSegments - 1);
 
         //proceeding into state of danger
-        if (x < 0.3f)
+        if (progress < 0.3f)
             return 0;
         //in the state of danger
-        else if (x < 0.7f)
+        else if (progress < 0.7f)
             return 1;
         //leaving state of danger
         else
